@@ -230,6 +230,8 @@ public class GuiControl : MonoBehaviour
         gunsT2.PlayReverse();
         gunsT3.PlayReverse();
         gunsT4.PlayReverse();
+        gunsT5.PlayReverse();
+        gunsT6.PlayReverse();
         upGradePanel.PlayReverse();
         guns2isOpen = guns3isOpen = guns4isOpen = guns5isOpen = guns6isOpen = upGradePasnelisOpen = false;
         tutorialPanel.SetActive(false);
@@ -241,6 +243,8 @@ public class GuiControl : MonoBehaviour
         gunsT2.PlayReverse();
         gunsT3.PlayReverse();
         gunsT4.PlayReverse();
+        gunsT5.PlayReverse();
+        gunsT6.PlayReverse();
         upGradePanel.PlayReverse();
         guns2isOpen = guns3isOpen = guns4isOpen = guns5isOpen = guns6isOpen = upGradePasnelisOpen = false;
     }

@@ -308,7 +308,7 @@ public class PlayerStatics {
 			if (level - 1 < GameManager.instance.levelLimits.Count) {
 				// Several levels can be gained from one large award; each pass adds the next
 				// level's limit to the threshold.
-				while (level - 1 < GameManager.instance.levelLimits.Count &&  totalExp > GameManager.instance.levelLimits [level - 1] + totalExpToNextLevel) {
+				while (level - 1 < GameManager.instance.levelLimits.Count &&  totalExp >= GameManager.instance.levelLimits [level - 1] + totalExpToNextLevel) {
 					totalExpToNextLevel += GameManager.instance.levelLimits [level  - 1  ];
 					level++;
 				}
