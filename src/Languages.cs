@@ -1,0 +1,7 @@
+public enum Languages
+{
+    TR,
+    PT,
+    KR,
+    EN
+}

@@ -1,0 +1,8 @@
+public enum StaticEnemyType
+{
+	Bullet,
+	Triangle,
+	Square,
+	Pentagon,
+	Hexagon
+}
