@@ -276,7 +276,7 @@ public class Scene
         text.AppendLine("player: " + gui.playerNameTxt.text + " | " + gui.playerLevelTxt.text + " | score " + game.scoreText.text);
         Player player = game.myPlayer;
         if (player != null)
-            text.AppendLine("health: " + player.myStats.live.ToString("0.0") + " of " + player.myStats.maxLive.ToString("0.0") + " | position: " + player.Position + " | gun: " + player.myStats.gunType);
+            text.AppendLine(string.Format(CultureInfo.InvariantCulture, "health: {0:0.0} of {1:0.0} | position: {2} | gun: {3}", player.myStats.live, player.myStats.maxLive, player.Position, player.myStats.gunType));
         text.AppendLine("upgrade counter: " + (Shown(gui.upGradePanel) ? gui.usableUpgradeTxt.text : "none"));
         var open = new List<string>();
         foreach (PanelController panel in panels)

@@ -41,7 +41,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Starts a new run: no objects, time 0, PlayerPrefs read back from their file, the
+        /// Starts a new run: no objects, time 0, the data folder made, PlayerPrefs read back, the
         /// services signed out and the stand-ins' answers back to their defaults.
         /// </summary>
         public static void Reset()
@@ -52,6 +52,7 @@ namespace UnityEngine
             routines.Clear();
             frame = 0;
             time = 0;
+            System.IO.Directory.CreateDirectory(Application.persistentDataPath);
             PlayerPrefs.Load();
             GUI.lastText = null;
             Social.Active = null;

@@ -112,7 +112,6 @@ namespace UnityEngine
 
         public static void Save()
         {
-            Directory.CreateDirectory(Application.persistentDataPath);
             var lines = new List<string>();
             foreach (KeyValuePair<string, object> pair in values)
                 lines.Add((pair.Value is int ? "int" : "string") + "\t" + pair.Key + "\t" + pair.Value);
