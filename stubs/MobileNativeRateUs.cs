@@ -15,7 +15,7 @@ public class MobileNativeRateUs
     public static MNDialogResult answer = MNDialogResult.REMIND;
 
     readonly string title, message, yes, later, no;
-    string appleId, androidUrl;
+    string androidUrl;
 
     public event Action<MNDialogResult> OnComplete;
 
@@ -28,9 +28,11 @@ public class MobileNativeRateUs
         this.no = no;
     }
 
+    /// <summary>
+    /// The stand-in plays Android, so the Apple id goes unused.
+    /// </summary>
     public void SetAppleId(string id)
     {
-        appleId = id;
     }
 
     public void SetAndroidAppUrl(string url)

@@ -133,7 +133,7 @@ namespace UnityEngine
         public Vector3 position;
         public Vector3 eulerAngles;
         public Vector3 localScale = new Vector3(1f, 1f, 1f);
-        public Transform parent;
+        internal Transform parent;
         internal List<Transform> children = new List<Transform>();
 
         public Vector3 localEulerAngles

@@ -158,6 +158,15 @@ public class ArenaTests
     }
 
     [Fact]
+    public void TheFpsLabelReadsTheFrameTimeAtSixtyFramesASecond()
+    {
+        using var s = new Session();
+        Assert.Equal("1.7 ms (600 fps)", GUI.lastText);
+        s.Do("wait 2");
+        Assert.Equal("16.7 ms (60 fps)", GUI.lastText);
+    }
+
+    [Fact]
     public void TheFacebookButtonOpensThePage()
     {
         using var s = new Session();

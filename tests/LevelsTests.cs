@@ -67,6 +67,23 @@ public class LevelsTests
     }
 
     [Fact]
+    public void ThePlayersUpgradesStopAtSixtyInAll()
+    {
+        using var s = new Session();
+        s.Do("play Ann", "wait 0.1");
+        s.player.EarnExp(s.game.LevelToScore(90));
+        s.Do("gun 1");
+        s.player.EarnExp(1);
+        for (int stat = 0; stat < 6; stat++)
+            for (int i = 0; i < 10 && s.gui.upGradePanel.gameObject.activeInHierarchy; i++)
+                s.Do("upgrade " + stat);
+        Assert.Equal(60, s.player.myStats.usedUpGradeCount);
+        Assert.Equal(9, s.player.myStats.upMaxHealthCount);
+        s.player.EarnExp(1);
+        Assert.False(s.gui.upGradePanel.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
     public void RandomUpgradesStopAtTenAStatAndSixtyInAll()
     {
         using var s = new Session();

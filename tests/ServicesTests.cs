@@ -12,8 +12,10 @@ public class ServicesTests
         using var s = new Session();
         s.Do("play Ann", "move 1 0", "fire 0 1", "wait 0.5");
         s.player.EarnExp(300);
+        s.gui.SetUpGuns5Panel(true);
         s.PlayAndDie();
         Assert.Equal(GameState.GameOver, s.game.gameState);
+        Assert.False(s.gui.gunsT5.gameObject.activeInHierarchy);
         Assert.False(FireJoystick.isDown);
         Assert.Equal(Vector2.zero, MoveJoystick.direction);
         Assert.False(s.gui.inGamePanel.gameObject.activeInHierarchy);

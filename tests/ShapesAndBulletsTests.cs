@@ -53,6 +53,10 @@ public class ShapesAndBulletsTests
         Assert.True(b.x - a.x > 0.4f);
         float drift = Vector2.Distance(loneAt, new Vector2(lone.x, lone.y));
         Assert.InRange(drift, 0.1f, 0.3f);
+
+        var pushed = new StaticEnemy { x = 49.4f, y = 0.1f, moveVector = new Vector2(100f, -100f) };
+        pushed.UpdateShapes();
+        Assert.Equal((49.5f, 0f), (pushed.x, pushed.y));
     }
 
     /// <summary>
