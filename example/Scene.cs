@@ -212,6 +212,8 @@ public class Scene
                 inapp.RestorePurchases();
                 break;
             case "share":
+                if (!gui.shareBtn.activeInHierarchy)
+                    return NotShown(words[0]);
                 share.share();
                 break;
             case "facebook":

@@ -179,15 +179,17 @@ public class ArenaTests
     {
         using var s = new Session();
         s.Do("play Ann", "wait 0.5");
+        Assert.Contains("not on the screen", s.Do("share"));
         s.player.EarnExp(120);
-        s.Do("share");
+        s.PlayAndDie();
+        s.Do("wait 2", "share");
         Assert.False(s.gui.gameObject.activeInHierarchy);
         s.Do("wait 0.05");
         Assert.True(s.gui.gameObject.activeInHierarchy);
         string png = Assert.Single(Directory.GetFiles(s.folder, "*.png"));
         Assert.Matches(@"^\d{4}-\d\d-\d\d-\d{6}\.png$", Path.GetFileName(png));
         Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(png).Take(4));
-        Assert.Contains("putExtra(EXTRA_TEXT, My score #armorio: 120 https://share.example/game)", s.Log);
+        Assert.Contains("putExtra(EXTRA_TEXT, My score #armorio: " + s.player.myStats.totalExp + " https://share.example/game)", s.Log);
         Assert.Contains("currentActivity.startActivity(android.content.Intent)", s.Log);
     }
 }
