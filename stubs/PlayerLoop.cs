@@ -72,17 +72,13 @@ namespace UnityEngine
         public static void Frame()
         {
             for (int i = 0; i < behaviours.Count; i++)
-            {
-                if (!behaviours[i].awoken)
-                {
-                    behaviours[i].awoken = true;
-                    Call(behaviours[i], "Awake");
-                }
-            }
+                Awake(behaviours[i]);
+            // A behaviour made by a Start is awoken before its own Start.
             for (int i = 0; i < behaviours.Count; i++)
             {
                 if (!behaviours[i].started)
                 {
+                    Awake(behaviours[i]);
                     behaviours[i].started = true;
                     Call(behaviours[i], "Start");
                 }
@@ -91,7 +87,7 @@ namespace UnityEngine
             int count = behaviours.Count;
             for (int i = 0; i < count; i++)
             {
-                if (behaviours[i].started && behaviours[i].gameObject.activeInHierarchy)
+                if (behaviours[i].gameObject.activeInHierarchy)
                     Call(behaviours[i], "Update");
             }
             foreach (Invocation invocation in invocations.ToArray())
@@ -121,6 +117,15 @@ namespace UnityEngine
             atEndOfFrame = false;
             frame++;
             time = frame * (double)Time.deltaTime;
+        }
+
+        static void Awake(MonoBehaviour behaviour)
+        {
+            if (!behaviour.awoken)
+            {
+                behaviour.awoken = true;
+                Call(behaviour, "Awake");
+            }
         }
 
         internal static void Join(MonoBehaviour behaviour)

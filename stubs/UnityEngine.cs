@@ -17,7 +17,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object
         {
             var copies = new Dictionary<Object, Object>();
-            GameObject copy = Copy(original as GameObject ?? ((Component)(Object)original).gameObject, copies);
+            GameObject copy = Copy(GameObjectOf(original), copies);
             foreach (Object part in copies.Values)
             {
                 if (part is Component component)
@@ -31,9 +31,11 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             T copy = Instantiate(original);
-            (copy as GameObject ?? ((Component)(Object)copy).gameObject).transform.position = position;
+            GameObjectOf(copy).transform.position = position;
             return copy;
         }
+
+        static GameObject GameObjectOf(Object original) => original as GameObject ?? ((Component)original).gameObject;
 
         static GameObject Copy(GameObject source, Dictionary<Object, Object> copies)
         {
