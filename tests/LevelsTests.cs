@@ -52,29 +52,19 @@ public class LevelsTests
     }
 
     [Fact]
-    public void AStatStopsAtTenUpgrades()
-    {
-        using var s = new Session();
-        s.Do("play Ann", "wait 0.1");
-        s.player.EarnExp(s.game.LevelToScore(14));
-        s.Do("gun 1");
-        s.player.EarnExp(1);
-        for (int i = 0; i < 12; i++)
-            s.Do("upgrade 0");
-        Assert.Equal(10, s.player.myStats.upMoveSpeedCount);
-        Assert.Equal(1f, s.gui.upMoveSpeedProgres.fillAmount, 3);
-        Assert.Equal("X 3", s.gui.usableUpgradeTxt.text);
-    }
-
-    [Fact]
-    public void ThePlayersUpgradesStopAtSixtyInAll()
+    public void ThePlayersUpgradesStopAtTenAStatAndSixtyInAll()
     {
         using var s = new Session();
         s.Do("play Ann", "wait 0.1");
         s.player.EarnExp(s.game.LevelToScore(90));
         s.Do("gun 1");
         s.player.EarnExp(1);
-        for (int stat = 0; stat < 6; stat++)
+        for (int i = 0; i < 12; i++)
+            s.Do("upgrade 0");
+        Assert.Equal(10, s.player.myStats.upMoveSpeedCount);
+        Assert.Equal(1f, s.gui.upMoveSpeedProgres.fillAmount, 3);
+        Assert.Equal("X 79", s.gui.usableUpgradeTxt.text);
+        for (int stat = 1; stat < 6; stat++)
             for (int i = 0; i < 10 && s.gui.upGradePanel.gameObject.activeInHierarchy; i++)
                 s.Do("upgrade " + stat);
         Assert.Equal(60, s.player.myStats.usedUpGradeCount);
