@@ -22,10 +22,9 @@ namespace GooglePlayGames
             instance = null;
         }
 
-        public static PlayGamesPlatform Activate()
+        public static void Activate()
         {
             Social.Active = Instance;
-            return Instance;
         }
 
         public ILocalUser localUser => this;

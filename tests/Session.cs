@@ -40,7 +40,7 @@ public class Session : IDisposable
     /// </summary>
     public Session Restart(int seed = 2)
     {
-        Dispose();
+        Quit();
         return new Session(seed, folder);
     }
 
@@ -84,11 +84,17 @@ public class Session : IDisposable
 
     public static bool Near(Vector3 a, Vector3 b) => Vector3.Distance(a, b) < 1e-3f;
 
-    public void Dispose()
+    void Quit()
     {
         scene.Run("move 0 0");
         scene.Run("fire 0 0");
         PlayerLoop.Quit();
         Console.SetOut(console);
+    }
+
+    public void Dispose()
+    {
+        Quit();
+        Directory.Delete(folder, true);
     }
 }
