@@ -33,7 +33,6 @@ namespace UnityEngine
 
         class Routine
         {
-            public MonoBehaviour owner;
             public IEnumerator steps;
             public int wakeFrame;
             public double wakeTime;
@@ -142,9 +141,9 @@ namespace UnityEngine
         /// <summary>
         /// Runs the coroutine up to its first yield at once, as the engine does.
         /// </summary>
-        internal static void Run(MonoBehaviour owner, IEnumerator steps)
+        internal static void Run(IEnumerator steps)
         {
-            Step(new Routine { owner = owner, steps = steps });
+            Step(new Routine { steps = steps });
         }
 
         static void Step(Routine routine)
@@ -179,7 +178,7 @@ namespace UnityEngine
             try
             {
                 if (method.Invoke(behaviour, null) is IEnumerator steps)
-                    Run(behaviour, steps);
+                    Run(steps);
             }
             catch (TargetInvocationException e)
             {

@@ -167,7 +167,7 @@ namespace UnityEngine
 
         public void StartCoroutine(IEnumerator routine)
         {
-            PlayerLoop.Run(this, routine);
+            PlayerLoop.Run(routine);
         }
     }
 
