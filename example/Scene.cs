@@ -164,6 +164,8 @@ public class Scene
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0)
             return "";
+        if (takes.TryGetValue(words[0], out string usage) && !HasNumbers(words, usage))
+            return "usage: " + usage + "\n";
         switch (words[0])
         {
             case "play":
@@ -225,6 +227,29 @@ public class Scene
                 return "unknown command: " + words[0] + "\n";
         }
         return "";
+    }
+
+    /// <summary>
+    /// What each command that needs numbers takes, as the README writes it.
+    /// </summary>
+    static readonly Dictionary<string, string> takes = new Dictionary<string, string>
+    {
+        { "move", "move X Y" }, { "fire", "fire X Y" }, { "wait", "wait S" }, { "upgrade", "upgrade N" }, { "gun", "gun N" },
+    };
+
+    /// <summary>
+    /// Whether the typed words hold a number for each letter of the usage: N whole, the others any.
+    /// </summary>
+    static bool HasNumbers(string[] words, string usage)
+    {
+        string[] letters = usage.Split(' ');
+        for (int i = 1; i < letters.Length; i++)
+        {
+            bool number = i < words.Length && (letters[i] == "N" ? int.TryParse(words[i], out _) : float.TryParse(words[i], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _));
+            if (!number)
+                return false;
+        }
+        return true;
     }
 
     public void Wait(float seconds)

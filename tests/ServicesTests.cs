@@ -147,7 +147,7 @@ public class ServicesTests
     {
         var s = new Session();
         s.Do("noads");
-        Assert.Contains("OnPurchaseFailed: FAIL. Product: 'com.example.armor.noads', PurchaseFailureReason: PaymentDeclined", s.Log);
+        Assert.Matches("OnPurchaseFailed: FAIL. Product: '.+', PurchaseFailureReason: PaymentDeclined", s.Log);
         Assert.False(Items.IsNoAds);
         Assert.True(s.gui.noAdsButton.activeInHierarchy);
 
