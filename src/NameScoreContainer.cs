@@ -5,6 +5,7 @@ public class NameScoreContainer
 
     private NameScore[] pool;
     private NameScore prefab;
+    private Transform canvas;
 
     int poolSize;
     int currentCount;
@@ -21,6 +22,7 @@ public class NameScoreContainer
         _poolSize = Mathf.Max(_poolSize, 1);
 
         prefab = _prefab;
+        this.canvas = canvas;
 
         initalizedCount = _initalizationCount;
         currentCount = 0;
@@ -67,6 +69,7 @@ public class NameScoreContainer
                 poolSize *= 2;
             }
             pool[currentCount] = GameObject.Instantiate(prefab);
+            pool[currentCount].transform.SetParent(canvas);
         }
 
         return pool[currentCount++];

@@ -49,6 +49,8 @@ public class PlayerController : Player {
 		} else if (level >= 95) {
 			minDecisionTime = 0.4f;		maxDecisionTime = 1.1f;		distAwayFromPlayer = 64;
 		}
+		// A target is kept as far away as it can be noticed.
+		leaveFollowing = Mathf.Sqrt (distAwayFromPlayer);
 	}
 
 	public override void RestartEnemyTargeting(Vector2 playerPos){
@@ -195,8 +197,7 @@ public class PlayerController : Player {
 			if (moveVector.sqrMagnitude > 0.0f)
 				AddToMoveVector (moveVector.normalized);
 
-			// Minus 90 matches the player's facing convention; the static-target branch below
-			// skips this offset.
+			// Minus 90 matches the player's facing convention, as in the static-target branch below.
 			TargetForward = (float)Math.Atan2 (vectorTotarget.y, vectorTotarget.x) * Mathf.Rad2Deg - 90;
 
 			IsShooting = true;
@@ -222,7 +223,7 @@ public class PlayerController : Player {
 			if (moveVector.sqrMagnitude > 0.0f)
 				AddToMoveVector (moveVector.normalized);
 
-			TargetForward = (float)Math.Atan2 (vectorTotarget.y, vectorTotarget.x) * Mathf.Rad2Deg ;
+			TargetForward = (float)Math.Atan2 (vectorTotarget.y, vectorTotarget.x) * Mathf.Rad2Deg - 90;
 
 			IsShooting = true;
 		} else {

@@ -179,8 +179,9 @@ public class PoolManager : MonoBehaviour
 								distance += 0.25f * (bullet.player.myStats.bulletObj.bulletSize - 1);
 							}
 
-							// Squared distances are compared to avoid a square root.
-							if (xx * xx + yy * yy < distance * distance) {
+							// Squared distances are compared to avoid a square root; a bullet spent on
+							// an earlier shape this frame hits no more.
+							if (bullet.bulletLifeTime > 0 && xx * xx + yy * yy < distance * distance) {
 								bullet.bulletLifeTime = 0;
 
 								item.TakeDamage (bullet.damage);
@@ -209,7 +210,7 @@ public class PoolManager : MonoBehaviour
 									if (item.bulletLifeTime > 0 && bullet.bulletLifeTime > 0) {
 										// The stronger bullet survives with its damage reduced by
 										// the weaker one's; for example 10 against 4 leaves 6.
-										if (bullet.damage >= item.damage) {
+										if (bullet.damage > item.damage) {
 											bullet.damage -= item.damage;
 											item.bulletLifeTime = 0;
 										} else if (bullet.damage < item.damage) {
@@ -547,11 +548,12 @@ public class PoolManager : MonoBehaviour
 					if (item.type != StaticEnemyType.Bullet) {
 						item.UpdateShapes ();
 
-						// Removing from the list being iterated shifts later items down, so the
-						// next item in this cell is skipped this frame.
+						// Removing from the list being iterated shifts later items down, so i is
+						// stepped back to keep the next item in this cell.
 						if ((int)item.x != x || (int)item.y != y) {
 							list.Remove (item);
 							map [(int)item.y * 50 + (int)item.x].Add (item);
+							i--;
 						}
 
 						int minX2 = Mathf.Clamp ((int)item.x - 1, 0, 49);

@@ -27,6 +27,15 @@ public class ComputerTanksTests
         Assert.InRange(Vector2.Distance(hunter.Position, prey.Position), 1f, 4f);
         Vector2 toPrey = prey.Position - hunter.Position;
         Assert.Equal(Mathf.Atan2(toPrey.y, toPrey.x) * Mathf.Rad2Deg - 90f, hunter.TargetForward, 0);
+
+        // With no tank in range, a fixed mark is faced the same way.
+        var marker = (PlayerController)s.game.allPlayers[2];
+        marker.Position = new Vector2(1f, 47f);
+        marker.target = null;
+        marker.staticTarget = new GameObject("Mark").transform;
+        marker.staticTarget.position = new Vector3(3f, 49f);
+        s.scene.Wait(1f / 60f);
+        Assert.Equal(-45f, marker.TargetForward, 0);
     }
 
     [Fact]

@@ -107,6 +107,14 @@ public class ShapesAndBulletsTests
         right.ForwardAngle = 90f;
         right.target = left;
         right.myStats.ChanegGunType(GunTypes.longThinGun);
+        // Equal damage: neither survives.
+        PoolManager.instance.SpawnBullet(left, GunTypes.defaultGun);
+        PoolManager.instance.SpawnBullet(right, GunTypes.defaultGun);
+        foreach (StaticEnemy bullet in Session.All(StaticEnemyType.Bullet))
+            bullet.damage = 5f;
+        PoolManager.instance.UpdateBullets();
+        Assert.Empty(Session.All(StaticEnemyType.Bullet));
+
         PoolManager.instance.SpawnBullet(left, GunTypes.defaultGun);
         PoolManager.instance.SpawnBullet(right, GunTypes.longThinGun);
         PoolManager.instance.UpdateBullets();
@@ -159,5 +167,13 @@ public class ShapesAndBulletsTests
         pool.End();
         Assert.Equal(new Vector3(1f, 1f), used[0].transform.position);
         Assert.All(used.Skip(1), thing => Assert.Equal(new Vector3(-100f, -100f), thing.transform.position));
+
+        // A name label made on demand sits on the canvas, as the first ones do.
+        var canvas = new GameObject("Canvas");
+        var labels = new NameScoreContainer(s.game.nameScorePrefab, 1, 0, canvas.transform);
+        labels.Start();
+        NameScore label = labels.GetObject();
+        canvas.SetActive(false);
+        Assert.False(label.gameObject.activeInHierarchy);
     }
 }
