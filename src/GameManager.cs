@@ -239,7 +239,7 @@ public class GameManager : MonoBehaviour
                 else
                 {
                     Player lastTarget = GetPlayerWithID(allPlayers[i].LastHitID);
-                    if(lastTarget != null && lastTarget.target != null && lastTarget.target.OwnerID == allPlayers[i].LastHitID)
+                    if(lastTarget != null && lastTarget.target != null && lastTarget.target.OwnerID == allPlayers[i].OwnerID)
                     {
                         lastTarget.target = null;
                     }

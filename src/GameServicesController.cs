@@ -65,6 +65,10 @@ public class GameServicesController : MonoBehaviour {
                                     PostScoreToLeaderboard(Items.HighScore);
                                     PlayGamesPlatform.Instance.ShowLeaderboardUI("YOUR_LEADERBOARD_ID");
                                 }
+                                else
+                                {
+                                    PostScoreToLeaderboard(Items.HighScore);
+                                }
                                 Items.IsNewLeaderboard = false;
                             }
                         }));

@@ -38,8 +38,8 @@ public class OpenController : MonoBehaviour
                                 if (Items.HighScore < data.PlayerScore.value)
                                 {
                                     Items.HighScore = (int)data.PlayerScore.value;
-                                    GameServicesController.PostScoreToLeaderboard(Items.HighScore);
                                 }
+                                GameServicesController.PostScoreToLeaderboard(Items.HighScore);
                                 Items.IsNewLeaderboard = false;
                             }
                         });

@@ -13,15 +13,16 @@ public class Share : MonoBehaviour {
 	public GameObject[] objectsToEnable;
 	public void share()
 	{
-		// States are reset to true on every call, before the in-progress check.
+		// Guards against a second capture starting while one is running, and against its
+		// saved states being reset to true.
+		if(isProcessing)
+			return;
 		activeState = new List <bool>();
 		for (int i = 0; i < objectsToDisable.Length; i++) 
 		{
 			activeState.Add(true);
 		}
-		// Guards against a second capture starting while one is running.
-		if(!isProcessing)
-			StartCoroutine(ShareScreenshot());
+		StartCoroutine(ShareScreenshot());
 	}
 
 	public IEnumerator ShareScreenshot()
@@ -63,6 +64,7 @@ public class Share : MonoBehaviour {
 		// Encoding happens after the UI is restored and a frame has passed, so the screen is not
 		// left in its capture state.
 		byte[] dataToSave = screenTexture.EncodeToPNG();
+		Destroy(screenTexture);
 		
 		// Timestamped name keeps earlier captures from being overwritten, unless two land in the
 		// same second.
@@ -81,8 +83,7 @@ public class Share : MonoBehaviour {
 			AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse","file://" + destination);
 			intentObject.Call<AndroidJavaObject>("putExtra",intentClass.GetStatic<string>("EXTRA_STREAM"),uriObject);
 			intentObject.Call<AndroidJavaObject>("putExtra",intentClass.GetStatic<string>("EXTRA_TEXT"), LanguageTexts.GetText("MyScoreShare") + " #armorio: " +GameManager.instance.myPlayer.myStats.totalExp + " https://share.example/game");
-			// The MIME type says JPEG although the file written is PNG.
-			intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+			intentObject.Call<AndroidJavaObject>("setType", "image/png");
 			AndroidJavaClass unity     = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 			AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
 			currentActivity.Call("startActivity", new object[]{intentObject});

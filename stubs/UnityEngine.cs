@@ -35,6 +35,14 @@ namespace UnityEngine
             return copy;
         }
 
+        /// <summary>
+        /// No renderer holds native memory here (Share destroys its capture texture), so the
+        /// garbage collector frees the object.
+        /// </summary>
+        public static void Destroy(Object obj)
+        {
+        }
+
         static GameObject GameObjectOf(Object original) => original as GameObject ?? ((Component)original).gameObject;
 
         static GameObject Copy(GameObject source, Dictionary<Object, Object> copies)
