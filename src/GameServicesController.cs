@@ -2,16 +2,12 @@ using GooglePlayGames.BasicApi;
 using GooglePlayGames;
 using UnityEngine.SocialPlatforms;
 using UnityEngine;
-using System;
 
 
 public class GameServicesController : MonoBehaviour {
 
     bool isIOSAuthenticated;
     string leaderBoardNameIOS = "YOUR_IOS_LEADERBOARD_ID";
-    static Action<bool> tc;
-    static Action<bool> td;
-    static Action<LeaderboardScoreData> te;
     void Start()
     {
         // Makes Play Games the Social platform, so the Social.* calls below go through it.

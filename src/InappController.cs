@@ -6,7 +6,6 @@ public class InappController : MonoBehaviour, IStoreListener
 {
     private static IStoreController m_StoreController;
     private static IExtensionProvider m_StoreExtensionProvider;
-    private static Action<bool> ti;
 
     private static string kProductIDNonConsumable = "com.example.armor.noads";
     private static string kProductNameNoAds = "com.example.armor.noads";
