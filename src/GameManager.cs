@@ -360,13 +360,11 @@ public class GameManager : MonoBehaviour
 	{
 		PlayerController enemy = new PlayerController();
 
-        Vector2 pos = GetUniquePosition();
-
-        enemy.Position = pos;
+        enemy.Position = GetUniquePosition();
 
         ChooseEnemyPlayerGunType(enemy);
 
-		var enemyGo = Instantiate(aiPrefab, new Vector3(-100, -100), Quaternion.identity) as GameObject;
+		var enemyGo = Instantiate(aiPrefab, new Vector3(-100, -100), Quaternion.identity);
 		enemyObjs.Add(enemyGo.transform);
 
 		enemy.Name = names.getRandomName(false);
@@ -379,8 +377,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     private void RestartEnemy(Player enemyAI)
     {
-        Vector2 pos = GetUniquePosition();
-        enemyAI.Position = pos;//choose living position
+        enemyAI.Position = GetUniquePosition();//choose living position
 
         enemyAI.Name = names.getRandomName(false);
 
@@ -572,7 +569,7 @@ public class GameManager : MonoBehaviour
 
         // The camera follows camTarget. This is set only here, so the camera keeps following
         // myPlayer after a restart.
-        camTarget = (Player)myPlayer;
+        camTarget = myPlayer;
 
         GuiControl.instance.SetUpMenuOnStart(false);
 

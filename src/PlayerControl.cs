@@ -40,7 +40,7 @@ public class PlayerControl : Player {
 				showLevelBarAnim = false;
 			}
 		}
-		inputVectorForMove = (Vector3) MoveJoystick.direction;
+		inputVectorForMove = MoveJoystick.direction;
 		if (inputVectorForMove.sqrMagnitude > 0.001f) {
 			forceVector = new Vector2(inputVectorForMove.x,inputVectorForMove.y);
 			// Movement boost shrinks with level: 1.4 below 15, 1.3 below 30, 1.2 below 45, then
@@ -138,7 +138,7 @@ public class PlayerControl : Player {
 		int temp2 = giris - (myStats.level - 1 < GameManager.instance.levelLimits.Count ? GameManager.instance.levelLimits[myStats.level - 1]: GameManager.instance.levelLimits[GameManager.instance.levelLimits.Count - 1] );
 		// Fraction of the current level done; with limits [10, 20], level 2 and 15 exp this is (15
 		// - 10) / 20 = 0.25.
-		targetLevelBarFill = (float)(myStats.totalExp - temp2) / (float)GameManager.instance.levelLimits[myStats.level < GameManager.instance.levelLimits.Count? myStats.level - 1 : GameManager.instance.levelLimits.Count - 1   ]  ;
+		targetLevelBarFill = (float)(myStats.totalExp - temp2) / GameManager.instance.levelLimits[myStats.level < GameManager.instance.levelLimits.Count? myStats.level - 1 : GameManager.instance.levelLimits.Count - 1   ]  ;
 		showLevelBarAnim = true;
 	}
 

@@ -174,8 +174,7 @@ public class PlayerStatics {
 			return;
 
 		int random = 0;
-		int tempUsedGradeCount = usedUpGradeCount;
-		for (int i = tempUsedGradeCount; i <  (level <= 60 ? level : 60); i++) {
+		for (int i = usedUpGradeCount; i <  (level <= 60 ? level : 60); i++) {
 			random = UnityEngine.Random.Range (0, 6);
 			switch (random) {
 			case 0:

@@ -32,7 +32,7 @@ public class PoolContainer
 		
 		// initialize from 0 to initializedCount
 		for (int i = 0; i < initalizedCount; i++)
-			pool[i] = MonoBehaviour.Instantiate(prefab) as GameObject;	
+			pool[i] = MonoBehaviour.Instantiate(prefab);	
 	}
 	
 	// get current count to 0 and get last used count to lastUsed
@@ -61,7 +61,7 @@ public class PoolContainer
 				pool = newPool;
 				poolSize *= 2;
 			}
-			pool[currentCount] = MonoBehaviour.Instantiate(prefab) as GameObject;
+			pool[currentCount] = MonoBehaviour.Instantiate(prefab);
 		}
 		return pool[currentCount++];
 	}
