@@ -17,7 +17,6 @@ public class PlayerController : Player {
 
 	public float TimeTillRecover;
 	public bool IsDebuff;
-    private const float DegToRad = 0.0174532924f;
 	private static float TurnRate = 750, MoveDecay = 0.96f;
 
 	private float distanceFromPlayer = 0,distanceFromPlayerChange = 0, strife = 0, strifeChange = 0, randomPointTime = 0;

@@ -9,8 +9,6 @@ public class PoolManager : MonoBehaviour
 {
 	public static PoolManager instance;
 
-	private const float DegToRad = 0.017453292f;
-
 	public int triangleCount;
 	public int squareCount;
 	public int hexagonCount;
@@ -388,7 +386,7 @@ public class PoolManager : MonoBehaviour
 	/// </summary>
 	Vector3 Rotate (Vector3 v, float degrees)
 	{
-		return RotateRadians (v, degrees * DegToRad);
+		return RotateRadians (v, degrees * Mathf.Deg2Rad);
 	}
 
 	Vector3 RotateRadians (Vector3 v, float radians)
