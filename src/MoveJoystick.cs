@@ -19,13 +19,13 @@ public class MoveJoystick : MonoBehaviour, IPointerDownHandler, IDragHandler, IP
     void MyUpdate(PointerEventData data)
     {
         Vector2 position = data.position;
-        Vector2 red = buttonBack.position;
-        Vector2 delta = position - red;
+        Vector2 back = buttonBack.position;
+        Vector2 delta = position - back;
         if (delta.sqrMagnitude > 0)
         {
             if (delta.magnitude > movementRange)
             {
-                position = red + delta.normalized * movementRange;
+                position = back + delta.normalized * movementRange;
             }
             buttonKnob.position = position;
             direction = delta.normalized;

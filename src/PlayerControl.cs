@@ -127,18 +127,18 @@ public class PlayerControl : Player {
 
 		// Sums levelLimits for every level reached, reusing the last entry past the list end,
 		// giving the exp total needed for the next level.
-		int giris = 0;
+		int totalExpToNextLevel = 0;
 		for (int i = 0; i < myStats.level; i++) {
 			if (i < GameManager.instance.levelLimits.Count)
-				giris += GameManager.instance.levelLimits [i];
+				totalExpToNextLevel += GameManager.instance.levelLimits [i];
 			else
-				giris += GameManager.instance.levelLimits [GameManager.instance.levelLimits.Count - 1] ;
+				totalExpToNextLevel += GameManager.instance.levelLimits [GameManager.instance.levelLimits.Count - 1] ;
 		}
 		// Subtracting the current level's own limit gives the exp at which this level started.
-		int temp2 = giris - (myStats.level - 1 < GameManager.instance.levelLimits.Count ? GameManager.instance.levelLimits[myStats.level - 1]: GameManager.instance.levelLimits[GameManager.instance.levelLimits.Count - 1] );
+		int levelStartExp = totalExpToNextLevel - (myStats.level - 1 < GameManager.instance.levelLimits.Count ? GameManager.instance.levelLimits[myStats.level - 1]: GameManager.instance.levelLimits[GameManager.instance.levelLimits.Count - 1] );
 		// Fraction of the current level done; with limits [10, 20], level 2 and 15 exp this is (15
 		// - 10) / 20 = 0.25.
-		targetLevelBarFill = (float)(myStats.totalExp - temp2) / GameManager.instance.levelLimits[myStats.level < GameManager.instance.levelLimits.Count? myStats.level - 1 : GameManager.instance.levelLimits.Count - 1   ]  ;
+		targetLevelBarFill = (float)(myStats.totalExp - levelStartExp) / GameManager.instance.levelLimits[myStats.level < GameManager.instance.levelLimits.Count? myStats.level - 1 : GameManager.instance.levelLimits.Count - 1   ]  ;
 		showLevelBarAnim = true;
 	}
 

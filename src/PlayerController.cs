@@ -53,17 +53,17 @@ public class PlayerController : Player {
 	}
 
 	public override void RestartEnemyTargeting(Vector2 playerPos){
-		bool teleportTore = false;
+		bool teleported = false;
 		// Retries until the random spot lies outside a 9 by 7 box around the player, so opponents
 		// never respawn on top of it.
 		do {
 			float randomX = UnityEngine.Random.Range (1f, 49f);
 			float randomY = UnityEngine.Random.Range (1f, 49f);
 			if (randomX < playerPos.x - 9 || randomX > playerPos.x + 9 || randomY < playerPos.y - 7 || randomY > playerPos.y + 7) {	
-				teleportTore = true;
+				teleported = true;
 				Position = new Vector2 (randomX, randomY);
 			}
-		} while (!teleportTore);
+		} while (!teleported);
 		target = null;
 		staticTarget = null;
 	}

@@ -302,7 +302,7 @@ public class PlayerStatics {
 		}
 
 		if (totalExp >= totalExpToNextLevel) {
-			int tempLevel = level;
+			int oldLevel = level;
 			level++;
 			if (level - 1 < GameManager.instance.levelLimits.Count) {
 				// Several levels can be gained from one large award; each pass adds the next
@@ -314,42 +314,42 @@ public class PlayerStatics {
 			}
 			// The old and new level let CheckGunUpgrade tell which gun thresholds were crossed,
 			// only the lowest of them acting.
-			CheckGunUpgrade(tempLevel,level);
+			CheckGunUpgrade(oldLevel,level);
 		}
 	}
 
 	
 
-	private void CheckGunUpgrade(int giris, int cikis){
+	private void CheckGunUpgrade(int oldLevel, int newLevel){
 
 		// The human player in game picks a gun through a panel; opponents and out-of-game players
 		// get a random gun and spend upgrades.
 		if (GameManager.instance.gameState == GameState.InGame && GameManager.instance.myPlayer.myStats == this) {
-			if (giris < Items.LevelToUpgrede2tile && cikis >= Items.LevelToUpgrede2tile) {
+			if (oldLevel < Items.LevelToUpgrede2tile && newLevel >= Items.LevelToUpgrede2tile) {
 				GuiControl.instance.SetUpGuns2Panel (true);
-			} else if (giris < Items.LevelToUpgrede3tile && cikis >= Items.LevelToUpgrede3tile) {
+			} else if (oldLevel < Items.LevelToUpgrede3tile && newLevel >= Items.LevelToUpgrede3tile) {
 				GuiControl.instance.SetUpGuns3Panel (true);
-			} else if (giris < Items.LevelToUpgrede4tile && cikis >= Items.LevelToUpgrede4tile) {	
+			} else if (oldLevel < Items.LevelToUpgrede4tile && newLevel >= Items.LevelToUpgrede4tile) {	
 				GuiControl.instance.SetUpGuns4Panel (true);
-			} else if (giris < Items.LevelToUpgrede5tile && cikis >= Items.LevelToUpgrede5tile) {		
+			} else if (oldLevel < Items.LevelToUpgrede5tile && newLevel >= Items.LevelToUpgrede5tile) {		
 				GuiControl.instance.SetUpGuns5Panel (true);
-			} else if (giris < Items.LevelToUpgrede6tile && cikis >= Items.LevelToUpgrede6tile) {		
+			} else if (oldLevel < Items.LevelToUpgrede6tile && newLevel >= Items.LevelToUpgrede6tile) {		
 				GuiControl.instance.SetUpGuns6Panel (true);
 			}
 		} else {
-			if (giris < Items.LevelToUpgrede2tile && cikis >= Items.LevelToUpgrede2tile) {
+			if (oldLevel < Items.LevelToUpgrede2tile && newLevel >= Items.LevelToUpgrede2tile) {
 				RandomGunUpgrade (2);
 			
-			} else if (giris < Items.LevelToUpgrede3tile && cikis >= Items.LevelToUpgrede3tile) {
+			} else if (oldLevel < Items.LevelToUpgrede3tile && newLevel >= Items.LevelToUpgrede3tile) {
 			
 				RandomGunUpgrade (3);
-			} else if (giris < Items.LevelToUpgrede4tile && cikis >= Items.LevelToUpgrede4tile) {	
+			} else if (oldLevel < Items.LevelToUpgrede4tile && newLevel >= Items.LevelToUpgrede4tile) {	
 				
 				RandomGunUpgrade (4);
-			} else if (giris < Items.LevelToUpgrede5tile && cikis >= Items.LevelToUpgrede5tile) {		
+			} else if (oldLevel < Items.LevelToUpgrede5tile && newLevel >= Items.LevelToUpgrede5tile) {		
 				
 				RandomGunUpgrade (5);
-			} else if (giris < Items.LevelToUpgrede6tile && cikis >= Items.LevelToUpgrede6tile) {		
+			} else if (oldLevel < Items.LevelToUpgrede6tile && newLevel >= Items.LevelToUpgrede6tile) {		
 				
 				RandomGunUpgrade (6);
 			}

@@ -39,57 +39,57 @@ public class PoolManager : MonoBehaviour
 		}
 
 		for (int u = 0; u < triangleCount; u++) {
-			StaticEnemy temp = new StaticEnemy ();
+			StaticEnemy shape = new StaticEnemy ();
 			// Range 0.5 to 49.5 keeps the truncated cell index within 0..49 without clamping.
-			temp.x = UnityEngine.Random.Range (0.5f, 49.5f);
-			temp.y = UnityEngine.Random.Range (0.5f, 49.5f);
+			shape.x = UnityEngine.Random.Range (0.5f, 49.5f);
+			shape.y = UnityEngine.Random.Range (0.5f, 49.5f);
 
 			// The angle is drawn in degrees but passed to Cos and Sin, which take radians, so the
 			// direction is effectively arbitrary rather than spread evenly over whole degrees.
 			float angle = UnityEngine.Random.Range (0, 360);
 
-			temp.moveVector.x = Mathf.Cos (angle);
-			temp.moveVector.y = Mathf.Sin (angle);
+			shape.moveVector.x = Mathf.Cos (angle);
+			shape.moveVector.y = Mathf.Sin (angle);
 
-			temp.health = 30f;
+			shape.health = 30f;
 
-			temp.type = StaticEnemyType.Triangle;
+			shape.type = StaticEnemyType.Triangle;
 
-			map [((int)temp.y * 50) + (int)temp.x].Add (temp);
+			map [((int)shape.y * 50) + (int)shape.x].Add (shape);
 		}
 
 		for (int u = 0; u < squareCount; u++) {
-			StaticEnemy temp = new StaticEnemy ();
-			temp.x = UnityEngine.Random.Range (0.5f, 49.5f);
-			temp.y = UnityEngine.Random.Range (0.5f, 49.5f);
+			StaticEnemy shape = new StaticEnemy ();
+			shape.x = UnityEngine.Random.Range (0.5f, 49.5f);
+			shape.y = UnityEngine.Random.Range (0.5f, 49.5f);
 
 			float angle = UnityEngine.Random.Range (0, 360);
 
-			temp.moveVector.x = Mathf.Cos (angle);
-			temp.moveVector.y = Mathf.Sin (angle);
+			shape.moveVector.x = Mathf.Cos (angle);
+			shape.moveVector.y = Mathf.Sin (angle);
 
-			temp.health = 10f;
+			shape.health = 10f;
 
-			temp.type = StaticEnemyType.Square;
+			shape.type = StaticEnemyType.Square;
 
-			map [((int)temp.y * 50) + (int)temp.x].Add (temp);
+			map [((int)shape.y * 50) + (int)shape.x].Add (shape);
 		}
 
 		for (int u = 0; u < hexagonCount; u++) {
-			StaticEnemy temp = new StaticEnemy ();
-			temp.x = UnityEngine.Random.Range (0.5f, 49.5f);
-			temp.y = UnityEngine.Random.Range (0.5f, 49.5f);
+			StaticEnemy shape = new StaticEnemy ();
+			shape.x = UnityEngine.Random.Range (0.5f, 49.5f);
+			shape.y = UnityEngine.Random.Range (0.5f, 49.5f);
 
 			float angle = UnityEngine.Random.Range (0, 360);
 
-			temp.moveVector.x = Mathf.Cos (angle);
-			temp.moveVector.y = Mathf.Sin (angle);
+			shape.moveVector.x = Mathf.Cos (angle);
+			shape.moveVector.y = Mathf.Sin (angle);
 
-			temp.health = 70f;
+			shape.health = 70f;
 
-			temp.type = StaticEnemyType.Hexagon;
+			shape.type = StaticEnemyType.Hexagon;
 
-			map [((int)temp.y * 50) + (int)temp.x].Add (temp);
+			map [((int)shape.y * 50) + (int)shape.x].Add (shape);
 		}
 	}
 
@@ -125,36 +125,36 @@ public class PoolManager : MonoBehaviour
 
 			// Old cell is captured before the move so the bullet can be removed from the list it
 			// actually sits in.
-			int _x = (int)bullet.x;
-			int _y = (int)bullet.y;
+			int oldX = (int)bullet.x;
+			int oldY = (int)bullet.y;
 
 			bullet.UpdateBullet ();
 
-			int __x = (int)bullet.x;
-			int __y = (int)bullet.y;
+			int newX = (int)bullet.x;
+			int newY = (int)bullet.y;
 
 			// Truncation toward zero means positions between -1 and 0 still give cell 0, so only
 			// 51 and beyond or -1 and below end the bullet here.
-			if (__x <= -1 || __x >= 51 || __y <= -1 || __y >= 51) {
+			if (newX <= -1 || newX >= 51 || newY <= -1 || newY >= 51) {
 				bullet.bulletLifeTime = 0;
 			}
 
 			// Clamping matches SpawnBullet, which also files off-map bullets under the edge cell.
-			__x = Mathf.Clamp (__x, 0, 49);
-			__y = Mathf.Clamp (__y, 0, 49);
+			newX = Mathf.Clamp (newX, 0, 49);
+			newY = Mathf.Clamp (newY, 0, 49);
 
-			_x = Mathf.Clamp (_x, 0, 49);
-			_y = Mathf.Clamp (_y, 0, 49);
+			oldX = Mathf.Clamp (oldX, 0, 49);
+			oldY = Mathf.Clamp (oldY, 0, 49);
 
-			if (_x != __x || _y != __y) {
-				map [_y * 50 + _x].Remove (bullet);
-				map [__y * 50 + __x].Add (bullet);
+			if (oldX != newX || oldY != newY) {
+				map [oldY * 50 + oldX].Remove (bullet);
+				map [newY * 50 + newX].Add (bullet);
 			}
 
-			int minX = Mathf.Clamp (__x - 1, 0, 49);
-			int maxX = Mathf.Clamp (__x + 1, 0, 49);
-			int minY = Mathf.Clamp (__y - 1, 0, 49);
-			int maxY = Mathf.Clamp (__y + 1, 0, 49);
+			int minX = Mathf.Clamp (newX - 1, 0, 49);
+			int maxX = Mathf.Clamp (newX + 1, 0, 49);
+			int minY = Mathf.Clamp (newY - 1, 0, 49);
+			int maxY = Mathf.Clamp (newY + 1, 0, 49);
 
 			for (int x = minX; x <= maxX; x++) {
 				for (int y = minY; y <= maxY; y++) {
@@ -229,7 +229,7 @@ public class PoolManager : MonoBehaviour
 			// Removal uses the post-move cell, which is where the bullet was filed above; i is
 			// stepped back so the next bullet is not skipped.
 			if (bullet.bulletLifeTime <= 0.0f) {
-				map [__y * 50 + __x].Remove (bullet);
+				map [newY * 50 + newX].Remove (bullet);
 				bullets.RemoveAt (i);
 				i--;
 			}
@@ -304,21 +304,21 @@ public class PoolManager : MonoBehaviour
 		map [((int)se.y * 50) + (int)se.x].Remove (se);
 
 		bool shouldSearch = true;
-		Vector2 ujPos;
+		Vector2 newPos;
 
         // Retries until the position falls outside the camera rectangle, so it loops forever if
         // that can never happen.
         do {
-			ujPos = GameManager.instance.GetUniquePosition ();
+			newPos = GameManager.instance.GetUniquePosition ();
 
-			if (ujPos.x < GameManager.instance.minXForCamera || ujPos.x > GameManager.instance.maxXForCamera
-				|| ujPos.y < GameManager.instance.minYForCamera || ujPos.y > GameManager.instance.maxYForCamera) {
+			if (newPos.x < GameManager.instance.minXForCamera || newPos.x > GameManager.instance.maxXForCamera
+				|| newPos.y < GameManager.instance.minYForCamera || newPos.y > GameManager.instance.maxYForCamera) {
 				shouldSearch = false;
 			}
 		} while (shouldSearch);
         
-        se.x = ujPos.x;
-        se.y = ujPos.y;
+        se.x = newPos.x;
+        se.y = newPos.y;
 
         map [((int)se.y * 50) + (int)se.x].Add (se);
 
