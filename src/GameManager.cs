@@ -550,7 +550,7 @@ public class GameManager : MonoBehaviour
         maxYForCamera = camTarget.Position.y + appearSize + 2f;
     }
 
-    #region FadeScreen
+    #region game start and over
 
     public void StartGame()
     {

@@ -33,7 +33,7 @@ public class Items {
 		}
 	}
 
-	#region gun1
+	#region guns
 
 	/// <summary>
 	/// Every getter here returns a new BulletObj, so callers may mutate the result freely.

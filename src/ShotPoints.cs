@@ -22,7 +22,7 @@ public class ShotPoints {
 		return gun;
 	}
 
-	#region gun1
+	#region guns
 
 	public static RelativeShotPoints RelativeOfDefaultGun
 	{
